@@ -1,0 +1,53 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using System.IO;
+
+namespace easySafe
+{
+    class SafeMain
+    {
+        public static void Main(string[] args)
+        {
+            bool workAroundBreak = false;
+            Safe.Settings objSettings = new Safe.Settings();
+            try
+            {
+                try
+                {
+                    string myPath = string.Format("{0}\\{1}\\{2}", Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), "Language", objSettings.LanguageFileName);
+                    string dir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                    string path = dir + "\\Config\\Config.xml";
+                    Safe.Configuration.GetApplicationConfiguration(path);
+                    Safe.Language.LoadLanguageSettings(myPath);
+                }
+                catch (Exception)
+                {
+
+                } 
+                Safe.Activate.firstUse();
+                if (objSettings.Initialize(args))
+                {
+                    // we need to call a function
+                    // called System.Windows.Forms.Application.Run()
+                    // and pass an object of type: System.Windows.Forms.Form
+                    // This will start the main application.
+                    workAroundBreak = true;
+
+                }
+
+            }
+            catch (Exception)
+            {
+                System.Windows.Forms.MessageBox.Show(Safe.Language.SettingsFailed, Safe.Configuration.AssemblyName);
+                return;
+            }
+
+            if (workAroundBreak == true)
+            {
+                Safe.Settings.showSIPButton(false);
+                System.Windows.Forms.Application.Run(new Safe.MainForm(objSettings));
+            }
+        }
+    }
+}
