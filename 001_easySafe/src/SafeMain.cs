@@ -15,8 +15,8 @@ namespace easySafe
             {
                 try
                 {
-                    string myPath = string.Format("{0}\\{1}\\{2}", Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), "Language", objSettings.LanguageFileName);
-                    string dir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                    string myPath = string.Format("{0}\\{1}\\{2}", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Language", objSettings.LanguageFileName);
+                    string dir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                     string path = dir + "\\Config\\Config.xml";
                     Safe.Configuration.GetApplicationConfiguration(path);
                     Safe.Language.LoadLanguageSettings(myPath);

@@ -265,7 +265,6 @@ namespace Safe
 			e.Graphics.DrawImage(m_bmpOffscreen, 0, 0);
 			base.OnPaint (e);
 		
-			Parent.Refresh();
 		}
 
 		protected override void OnPaintBackground(PaintEventArgs e)

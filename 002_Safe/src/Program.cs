@@ -18,10 +18,10 @@ namespace Safe
                     //Load the settings
                     String strLanguageFile =
                         string.Format(@"{0}\{1}\{2}",
-                        Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), "Language", appSettings.LanguageFileName);
+                        Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Language", appSettings.LanguageFileName);
 
                     String strConfigPath = System.IO.Path.GetDirectoryName(
-                                    System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                                    System.Reflection.Assembly.GetExecutingAssembly().Location);
                     string strConfigurationFile = strConfigPath + @"\Config\Config.xml";
 
                     Configuration.GetApplicationConfiguration(strConfigurationFile);

@@ -85,7 +85,7 @@ namespace Safe
 		{
 			foreach (Record rec in _list)
 			{
-				if (rec.Name == name)
+				if (rec.Name == name && rec.Login == login)
 				{                   
 					_list.Remove(rec);
 					break;

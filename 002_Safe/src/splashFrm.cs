@@ -92,7 +92,7 @@ namespace Safe
 		protected override void OnPaint(PaintEventArgs e)
 		{
 
-            string tStr = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Images\\";
+            string tStr = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Images") + Path.DirectorySeparatorChar;
 
             // temp variable for readability
             Rectangle screenBounds = Screen.PrimaryScreen.Bounds;

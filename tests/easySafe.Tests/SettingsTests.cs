@@ -1,0 +1,70 @@
+using System.IO;
+using Safe;
+using Xunit;
+
+namespace easySafe.Tests
+{
+    public class SettingsTests : ProgramTest
+    {
+        [Fact]
+        public void RecordAddedWithNewComesBackEncryptedUnderTheSameMasterPwd()
+        {
+            Settings settings = new Settings();
+            settings.Open(strPwdFile, "master");
+            settings.AddRecord(NewRecord(settings, "Mail", "bob", "bob-secret"));
+            Ui.Run(() =>
+            {
+                MainForm main = new MainForm(settings);
+                main.Show();
+                Ui.OnShown<frmNewPwd>(f =>
+                {
+                    f.Controls["tbName"].Text = "Bank";
+                    f.Controls["tbLogin"].Text = "alice";
+                    f.Controls["tbPassword"].Text = f.Controls["tbConfirmPwd"].Text = "alice-secret";
+                    Ui.Click(f, "imgBtnOk");
+                });
+                Ui.Click(main, "imgBtnNew");
+            });
+
+            string strText = File.ReadAllText(strPwdFile);
+            Assert.DoesNotContain("secret", strText);
+            Assert.DoesNotContain("master", strText);
+            Assert.True(new Settings().Open(strPwdFile, "master"));
+            Assert.Equal(2, RecordList.List.Count);
+            Assert.Equal("alice-secret", RecordList.Get("Bank", "alice").Password);
+            Assert.Equal("bob-secret", RecordList.Get("Mail", "bob").Password);
+        }
+
+        [Fact]
+        public void SecondRecordOfSameNameAndLoginIsRefused()
+        {
+            Settings settings = new Settings();
+            settings.Open(strPwdFile, "master");
+            Assert.True(settings.AddRecord(NewRecord(settings, "Bank", "alice", "1")));
+            Assert.False(settings.AddRecord(NewRecord(settings, "Bank", "alice", "2")));
+            Assert.True(settings.AddRecord(NewRecord(settings, "Bank", "bob", "3")));
+        }
+
+        [Fact]
+        public void WrongMasterPwdIsRefused()
+        {
+            new Settings().Open(strPwdFile, "master");
+            Assert.False(new Settings().Open(strPwdFile, "Master"));
+        }
+
+        [Fact]
+        public void DeletingOneOfTwoRecordsOfOneNameKeepsTheOther()
+        {
+            Settings settings = new Settings();
+            settings.Open(strPwdFile, "master");
+            settings.AddRecord(NewRecord(settings, "Bank", "alice", "1"));
+            settings.AddRecord(NewRecord(settings, "Bank", "bob", "2"));
+            RecordList.Delete("Bank", "bob");
+            settings.Save();
+
+            Assert.True(new Settings().Open(strPwdFile, "master"));
+            Assert.NotNull(RecordList.Get("Bank", "alice"));
+            Assert.Single(RecordList.List);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using Safe;
+using Xunit;
+using Record = Safe.Record;
+
+namespace easySafe.Tests
+{
+    public class ShowPwdFormTests : ProgramTest
+    {
+        [Fact]
+        public void TapShowsDecryptedPwdAndEditChangesTheSavedOne()
+        {
+            Settings settings = new Settings();
+            settings.Open(strPwdFile, "master");
+            Record rec = NewRecord(settings, "Bank", "alice", "old&pwd");
+            settings.AddRecord(rec);
+            Ui.Run(() =>
+            {
+                MainForm main = new MainForm(settings);
+                main.Show();
+                main.plcPass.SelectedIndex = 0;
+                ShowPwdForm show = null;
+                Ui.OnShown<ShowPwdForm>(f => show = f);
+                Ui.OnShown<frmNewPwd>(f =>
+                {
+                    f.Controls["tbPassword"].Text = f.Controls["tbConfirmPwd"].Text = "new-pwd";
+                    Ui.Click(f, "imgBtnOk");
+                });
+                Ui.Click(main, "plcPass");
+                Ui.Pump(200);
+                Assert.Equal("old&pwd", show.Controls["lblPwd"].Text);
+
+                Ui.Click(show, "imgBtnEdit");
+                Assert.Equal("new-pwd", show.Controls["lblPwd"].Text);
+                Ui.Click(show, "imgBtnClose");
+                Ui.Click(main, "imgBtnClose");
+            });
+
+            Assert.True(new Settings().Open(strPwdFile, "master"));
+            Assert.Equal("new-pwd", RecordList.Get("Bank", "alice").Password);
+        }
+    }
+}
