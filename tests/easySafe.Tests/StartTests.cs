@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Safe;
@@ -12,8 +13,10 @@ namespace easySafe.Tests
         {
             Language.MasterPwd = Configuration.AssemblyName = null;
             bool bMainShown = false;
+            Color splashPixel = Color.Empty;
             Ui.Run(() =>
             {
+                Ui.OnShown<SplashFrm>(f => splashPixel = Ui.Painted(f).GetPixel(5, 5));
                 Ui.OnShown<MasterPwdFrm>(f =>
                 {
                     Assert.True(f.Controls["tbRepeatMasterPwd"].Visible);
@@ -28,6 +31,7 @@ namespace easySafe.Tests
                 typeof(MainForm).Assembly.EntryPoint.Invoke(null, new object[] { new[] { strPwdFile } });
             });
 
+            Assert.InRange(splashPixel.B - splashPixel.R, 0x60, 0x80); // the blue splash image, not a grey form
             Assert.True(bMainShown);
             Assert.Equal("Enter master password", Language.MasterPwd);
             Assert.Equal("Username", Language.Username);

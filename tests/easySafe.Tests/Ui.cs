@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -70,11 +71,10 @@ namespace easySafe.Tests
         /// <summary>Runs the body on a UI thread of its own, whose timers and forms end with it</summary>
         public static void Run(Action body)
         {
-            Exception failure = null;
             Thread thread = new Thread(() =>
             {
                 try { body(); }
-                catch (Exception e) { failure = e; }
+                catch (Exception e) { failure = failure ?? e; }
                 foreach (Form form in new ArrayList(Application.OpenForms))
                     form.Dispose();
             });
@@ -83,11 +83,16 @@ namespace easySafe.Tests
             thread.Start();
             if (!thread.Join(60000))
                 throw new TimeoutException("the UI thread did not end");
-            if (failure != null)
-                ExceptionDispatchInfo.Capture(failure).Throw();
+            Exception first = failure;
+            failure = null;
+            if (first != null)
+                ExceptionDispatchInfo.Capture(first).Throw();
         }
 
-        /// <summary>Acts once on each form of type T that is shown, modal ones too</summary>
+        /// <summary>The first failure on the UI thread, an act of OnShown's included</summary>
+        private static Exception failure;
+
+        /// <summary>Acts once on each form of type T that is shown, modal ones too; closes it when the act fails</summary>
         public static void OnShown<T>(Action<T> act) where T : Form
         {
             HashSet<Form> handled = new HashSet<Form>();
@@ -97,7 +102,10 @@ namespace easySafe.Tests
             {
                 foreach (Form form in new ArrayList(Application.OpenForms))
                     if (form is T && form.Visible && handled.Add(form))
-                        act((T)form);
+                    {
+                        try { act((T)form); }
+                        catch (Exception e) { failure = failure ?? e; form.Close(); }
+                    }
             };
             watcher.Start();
         }
@@ -107,6 +115,16 @@ namespace easySafe.Tests
         {
             typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(parent.Controls[strName], new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>What the control's OnPaint draws</summary>
+        public static Bitmap Painted(Control control)
+        {
+            Bitmap bmp = new Bitmap(control.ClientSize.Width, control.ClientSize.Height);
+            using (Graphics g = Graphics.FromImage(bmp))
+                typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(control, new object[] { new PaintEventArgs(g, control.ClientRectangle) });
+            return bmp;
         }
 
         public static void Pump(int iMilliseconds)
