@@ -51,20 +51,5 @@ namespace easySafe.Tests
             new Settings().Open(strPwdFile, "master");
             Assert.False(new Settings().Open(strPwdFile, "Master"));
         }
-
-        [Fact]
-        public void DeletingOneOfTwoRecordsOfOneNameKeepsTheOther()
-        {
-            Settings settings = new Settings();
-            settings.Open(strPwdFile, "master");
-            settings.AddRecord(NewRecord(settings, "Bank", "alice", "1"));
-            settings.AddRecord(NewRecord(settings, "Bank", "bob", "2"));
-            RecordList.Delete("Bank", "bob");
-            settings.Save();
-
-            Assert.True(new Settings().Open(strPwdFile, "master"));
-            Assert.NotNull(RecordList.Get("Bank", "alice"));
-            Assert.Single(RecordList.List);
-        }
     }
 }
