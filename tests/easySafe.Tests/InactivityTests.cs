@@ -8,8 +8,7 @@ namespace easySafe.Tests
         private int CountdownsWithin(int iMilliseconds, bool bResetting)
         {
             Configuration.InactivityTimeout = 1;
-            Settings settings = new Settings();
-            settings.Open(strPwdFile, "master");
+            Settings settings = OpenPwdFile();
             int iCountdowns = 0;
             Ui.Run(() =>
             {

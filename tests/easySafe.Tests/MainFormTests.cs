@@ -9,8 +9,7 @@ namespace easySafe.Tests
     {
         private MainForm MainWithTwoBankRecords()
         {
-            Settings settings = new Settings();
-            settings.Open(strPwdFile, "master");
+            Settings settings = OpenPwdFile();
             settings.AddRecord(NewRecord(settings, "Bank", "alice", "1"));
             settings.AddRecord(NewRecord(settings, "Bank", "bob", "2"));
             MainForm main = new MainForm(settings);
@@ -55,7 +54,7 @@ namespace easySafe.Tests
                 Ui.Click(main, "imgBtnClose");
             });
 
-            Assert.True(new Settings().Open(strPwdFile, "master"));
+            OpenPwdFile();
             Assert.NotNull(RecordList.Get("Bank", "alice"));
             Assert.Single(RecordList.List);
         }

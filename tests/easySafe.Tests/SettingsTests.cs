@@ -9,8 +9,7 @@ namespace easySafe.Tests
         [Fact]
         public void RecordAddedWithNewComesBackEncryptedUnderTheSameMasterPwd()
         {
-            Settings settings = new Settings();
-            settings.Open(strPwdFile, "master");
+            Settings settings = OpenPwdFile();
             settings.AddRecord(NewRecord(settings, "Mail", "bob", "bob-secret"));
             Ui.Run(() =>
             {
@@ -29,7 +28,7 @@ namespace easySafe.Tests
             string strText = File.ReadAllText(strPwdFile);
             Assert.DoesNotContain("secret", strText);
             Assert.DoesNotContain("master", strText);
-            Assert.True(new Settings().Open(strPwdFile, "master"));
+            OpenPwdFile();
             Assert.Equal(2, RecordList.List.Count);
             Assert.Equal("alice-secret", RecordList.Get("Bank", "alice").Password);
             Assert.Equal("bob-secret", RecordList.Get("Mail", "bob").Password);
@@ -38,8 +37,7 @@ namespace easySafe.Tests
         [Fact]
         public void SecondRecordOfSameNameAndLoginIsRefused()
         {
-            Settings settings = new Settings();
-            settings.Open(strPwdFile, "master");
+            Settings settings = OpenPwdFile();
             Assert.True(settings.AddRecord(NewRecord(settings, "Bank", "alice", "1")));
             Assert.False(settings.AddRecord(NewRecord(settings, "Bank", "alice", "2")));
             Assert.True(settings.AddRecord(NewRecord(settings, "Bank", "bob", "3")));
@@ -48,7 +46,7 @@ namespace easySafe.Tests
         [Fact]
         public void WrongMasterPwdIsRefused()
         {
-            new Settings().Open(strPwdFile, "master");
+            OpenPwdFile();
             Assert.False(new Settings().Open(strPwdFile, "Master"));
         }
     }

@@ -9,8 +9,7 @@ namespace easySafe.Tests
         [Fact]
         public void TapShowsDecryptedPwdAndEditChangesTheSavedOne()
         {
-            Settings settings = new Settings();
-            settings.Open(strPwdFile, "master");
+            Settings settings = OpenPwdFile();
             Record rec = NewRecord(settings, "Bank", "alice", "old&pwd");
             settings.AddRecord(rec);
             Ui.Run(() =>
@@ -35,7 +34,7 @@ namespace easySafe.Tests
                 Ui.Click(main, "imgBtnClose");
             });
 
-            Assert.True(new Settings().Open(strPwdFile, "master"));
+            OpenPwdFile();
             Assert.Equal("new-pwd", RecordList.Get("Bank", "alice").Password);
         }
     }

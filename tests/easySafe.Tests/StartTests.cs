@@ -39,7 +39,7 @@ namespace easySafe.Tests
             Assert.Equal("easySafe", Configuration.AssemblyName);
             Assert.Equal("Safe.Images.", Configuration.AssemblyImages);
             Assert.Equal(120, Configuration.InactivityTimeout);
-            Assert.True(new Settings().Open(strPwdFile, "master"));
+            OpenPwdFile();
         }
 
         [Fact]

@@ -49,6 +49,14 @@ namespace easySafe.Tests
             }
         }
 
+        /// <summary>Opens (or creates) the test's password file under the master password "master"</summary>
+        protected Settings OpenPwdFile()
+        {
+            Settings settings = new Settings();
+            Assert.True(settings.Open(strPwdFile, "master"));
+            return settings;
+        }
+
         protected static Record NewRecord(Settings settings, string strName, string strLogin, string strPwd)
         {
             Record rec = new Record(settings);
