@@ -238,7 +238,13 @@ namespace Safe
 		{
 			tmrInactivity.Enabled = false;
 			CountdownFrm frmCountdown = new CountdownFrm();
-			frmCountdown.ShowDialog();
+			frmCountdown.Closed += new EventHandler(frmCountdown_Closed);
+			// not ShowDialog: under Mono, the countdown's Application.Exit would end only its modal loop
+			frmCountdown.Show();
+		}
+
+		private static void frmCountdown_Closed(object sender, EventArgs e)
+		{
 			tmrInactivity.Enabled = true;
 		}
 

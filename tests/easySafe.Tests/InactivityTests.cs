@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using Safe;
 using Xunit;
 
@@ -34,6 +35,24 @@ namespace easySafe.Tests
         public void InactivityShowsCountdownWhoseButtonLetsTheProgramGoOn()
         {
             Assert.Equal(1, CountdownsWithin(1750, false));
+        }
+
+        [Fact]
+        public void CountdownLeftAloneEndsTheProgramAlsoAfterItsButtonLetItGoOn()
+        {
+            Configuration.InactivityTimeout = 1;
+            Settings settings = OpenPwdFile();
+            int iCountdowns = 0;
+            Ui.Run(() =>
+            {
+                Ui.OnShown<CountdownFrm>(f =>
+                {
+                    if (++iCountdowns == 1)
+                        Ui.Click(f, "imgBtnCancel");
+                });
+                Application.Run(new MainForm(settings));
+            }, 20000);
+            Assert.Equal(2, iCountdowns);
         }
 
         [Fact]

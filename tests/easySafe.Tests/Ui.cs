@@ -76,21 +76,29 @@ namespace easySafe.Tests
 
     static class Ui
     {
-        /// <summary>Runs the body on a UI thread of its own, whose timers and forms end with it</summary>
-        public static void Run(Action body)
+        /// <summary>Runs the body on a UI thread of its own, whose timers and forms end with it;
+        /// a body still running after the time limit is aborted</summary>
+        public static void Run(Action body, int iTimeLimit = 60000)
         {
             Thread thread = new Thread(() =>
             {
                 try { body(); }
                 catch (Exception e) { failure = failure ?? e; }
-                foreach (Form form in new ArrayList(Application.OpenForms))
-                    form.Dispose();
+                finally
+                {
+                    foreach (Form form in new ArrayList(Application.OpenForms))
+                        form.Dispose();
+                }
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
-            if (!thread.Join(60000))
-                throw new TimeoutException("the UI thread did not end");
+            if (!thread.Join(iTimeLimit))
+            {
+                thread.Abort();
+                thread.Join(5000);
+                failure = new TimeoutException("the UI thread did not end within " + iTimeLimit + " ms");
+            }
             Exception first = failure;
             failure = null;
             if (first != null)
