@@ -13,18 +13,11 @@ namespace easySafe
             Safe.Settings objSettings = new Safe.Settings();
             try
             {
-                try
-                {
-                    string myPath = string.Format("{0}\\{1}\\{2}", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Language", objSettings.LanguageFileName);
-                    string dir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-                    string path = dir + "\\Config\\Config.xml";
-                    Safe.Configuration.GetApplicationConfiguration(path);
-                    Safe.Language.LoadLanguageSettings(myPath);
-                }
-                catch (Exception)
-                {
-
-                } 
+                string myPath = string.Format("{0}\\{1}\\{2}", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Language", objSettings.LanguageFileName);
+                string dir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                string path = dir + "\\Config\\Config.xml";
+                Safe.Configuration.GetApplicationConfiguration(path);
+                Safe.Language.LoadLanguageSettings(myPath);
                 Safe.Activate.firstUse();
                 if (objSettings.Initialize(args))
                 {
@@ -37,9 +30,9 @@ namespace easySafe
                 }
 
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                System.Windows.Forms.MessageBox.Show(Safe.Language.SettingsFailed, Safe.Configuration.AssemblyName);
+                System.Windows.Forms.MessageBox.Show(Safe.Language.SettingsFailed ?? e.Message, Safe.Configuration.AssemblyName);
                 return;
             }
 

@@ -101,6 +101,7 @@ namespace Safe
 				{
 					components.Dispose();
 				}
+				bmpBackground.Dispose();
 			}
 			base.Dispose( disposing );
 		}

@@ -59,12 +59,12 @@ namespace Safe
 
 		public static void GetApplicationConfiguration(string XML_CONFIG_FILE)
 		{
+			XmlTextReader txmlReader = new XmlTextReader(XML_CONFIG_FILE);
 			try
 			{
 				string sFieldNameValues = "";
 				string sFieldValues = "";
 
-				XmlTextReader txmlReader = new XmlTextReader(XML_CONFIG_FILE);
 				txmlReader.XmlResolver = null;
 				txmlReader.Normalization = true;
 
@@ -85,11 +85,10 @@ namespace Safe
 						}
 					}
 				}
-
-				txmlReader.Close();
 			}
-			catch (Exception)
+			finally
 			{
+				txmlReader.Close();
 			}
 		}
 	}

@@ -90,6 +90,11 @@ namespace Safe
 				{
 					components.Dispose();
 				}
+				timer1.Dispose();
+				font.Dispose();
+				brush.Dispose();
+				bNumberBrush.Dispose();
+				bmpBackground.Dispose();
 			}
 			base.Dispose( disposing );
 		}

@@ -42,6 +42,10 @@ namespace Safe
 				{
 					components.Dispose();
 				}
+				if (image != null)
+					image.Dispose();
+				if (m_bmpOffscreen != null)
+					m_bmpOffscreen.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -120,6 +124,7 @@ namespace Safe
 		{
 			_transparencyKey = value;
 			_useTransparency = true;
+			_useBackgroundColorAsTransparency = false;
 		}
 	}
 
@@ -162,8 +167,8 @@ namespace Safe
 			Rectangle rDest;
 			Brush bkColor;
 
-			int x = (Width - image.Width) / 2;
-			int y = (Height - image.Height) / 2;
+			int x = image != null ? (Width - image.Width) / 2 : 0;
+			int y = image != null ? (Height - image.Height) / 2 : 0;
 
 			
 			if (m_bmpOffscreen == null)
@@ -200,6 +205,7 @@ namespace Safe
 
 
 			gOffscreen.FillRectangle(bkColor, this.ClientRectangle);
+			bkColor.Dispose();
 			if (image != null)
 				{
 					if(_onClickMovement)
@@ -222,11 +228,13 @@ namespace Safe
                     
 			if(_useTransparency)
 			{
-				_transparencyKey = BackgroundImageColor(image);
+				if(_useBackgroundColorAsTransparency)
+					_transparencyKey = BackgroundImageColor(image);
 				imageAttr.SetColorKey(_transparencyKey, _transparencyKey);
 			}
 
 					gOffscreen.DrawImage(image, rDest, 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, imageAttr);
+					imageAttr.Dispose();
 				}
 		
 		
@@ -238,30 +246,34 @@ namespace Safe
 				rBorder.Height -= 1;
 				if(_drawBorder)
 				{
-					gOffscreen.DrawRectangle(new Pen(_borderColor), rBorder);
+					using (Pen penBorder = new Pen(_borderColor))
+						gOffscreen.DrawRectangle(penBorder, rBorder);
 				}
 			}
 
 			SizeF fTextSize;
+			SolidBrush brushText = new SolidBrush(ForeColor);
 
 
 			if (Text != null && Text.Length > 0)
 			{
 				fTextSize = e.Graphics.MeasureString(Text, Font);
-				gOffscreen.DrawString(Text, Font, new SolidBrush(ForeColor), (ClientSize.Width - fTextSize.Width) / 2, (ClientSize.Height - fTextSize.Height) / 2);
+				gOffscreen.DrawString(Text, Font, brushText, (ClientSize.Width - fTextSize.Width) / 2, (ClientSize.Height - fTextSize.Height) / 2);
 			}
 
 			if(HeaderText != null && HeaderText.Length > 0)
 			{
 				fTextSize = e.Graphics.MeasureString(HeaderText, Font);
-				gOffscreen.DrawString(HeaderText, Font, new SolidBrush(ForeColor), (ClientSize.Width - fTextSize.Width) / 2, fTextSize.Height+_textOffset);
+				gOffscreen.DrawString(HeaderText, Font, brushText, (ClientSize.Width - fTextSize.Width) / 2, fTextSize.Height+_textOffset);
 			}
 
 			if(FooterText != null && FooterText.Length > 0)
 			{
 				fTextSize = e.Graphics.MeasureString(FooterText, Font);
-				gOffscreen.DrawString(FooterText, Font, new SolidBrush(ForeColor), (ClientSize.Width - fTextSize.Width) / 2, ClientSize.Height - fTextSize.Height - _textOffset);
+				gOffscreen.DrawString(FooterText, Font, brushText, (ClientSize.Width - fTextSize.Width) / 2, ClientSize.Height - fTextSize.Height - _textOffset);
 			}
+			brushText.Dispose();
+			gOffscreen.Dispose();
 			e.Graphics.DrawImage(m_bmpOffscreen, 0, 0);
 			base.OnPaint (e);
 		
@@ -284,8 +296,8 @@ namespace Safe
 		}
 		private Color BackgroundImageColor(Image image)
 		{
-			Bitmap bmp=new Bitmap(image);
-			return (bmp.GetPixel(0,0));
+			using (Bitmap bmp=new Bitmap(image))
+				return (bmp.GetPixel(0,0));
 		}
 	}
 }

@@ -308,12 +308,12 @@ namespace Safe
 
 		public static void LoadLanguageSettings(string XML_LANGUAGE_FILE)
 		{
+			XmlTextReader txmlReader = new XmlTextReader(XML_LANGUAGE_FILE);
 			try 
 			{	
 				string sFieldNameValues = "";      
 				string sFieldValues = "";
   
-				XmlTextReader txmlReader = new XmlTextReader(XML_LANGUAGE_FILE);	
 				txmlReader.XmlResolver = null;
 				txmlReader.Normalization = true;
         
@@ -351,11 +351,10 @@ namespace Safe
 						}
 					}
 				}      
-      
-				txmlReader.Close(); 
 			}
-			catch (Exception) 
+			finally
 			{
+				txmlReader.Close();
 			}	
 		}
 	}

@@ -238,6 +238,7 @@ namespace Safe
 					MessageBox.Show(Language.RecordExists, Configuration.AssemblyName);
 				}
 			}		
+			f.Dispose();
 		}
 
 		private void imgBtnNew_Click(object sender, System.EventArgs e)
@@ -248,6 +249,7 @@ namespace Safe
                 {
                     ActivateFrm f = new ActivateFrm();
                     f.ShowDialog();
+                    f.Dispose();
 
                     this.Focus();
                 }

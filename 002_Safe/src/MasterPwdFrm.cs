@@ -135,6 +135,15 @@ namespace Safe
             this.lblRepeatMasterPwd.Visible = this.tbRepeatMasterPwd.Visible = bNewFile;
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                bmpBackground.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         # endregion
 
         protected override void OnPaint(PaintEventArgs e)

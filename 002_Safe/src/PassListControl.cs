@@ -276,6 +276,7 @@ namespace Safe
 
             Graphics g = Graphics.FromImage(_bmp);
             this.DrawItems(g);
+            g.Dispose();
 
             e.Graphics.DrawImage(_bmp, 0, 0);
 
@@ -506,6 +507,8 @@ namespace Safe
 		{
 			// we need to check dimentions because control can be resized
 			if (_bmp == null || _bmp.Width != Width - SCROLLBAR_WIDTH || _bmp.Height != Height) {
+				if (_bmp != null)
+					_bmp.Dispose();
 				_bmp = new Bitmap(Width - SCROLLBAR_WIDTH, Height);                
                 _scrollBar.Left = Width - SCROLLBAR_WIDTH;
                 _scrollBar.Top = 0;
@@ -572,7 +575,7 @@ namespace Safe
 			}
 
 			// draw outer border line
-			g.DrawRectangle(new Pen(Color.Black), rc);
+			g.DrawRectangle(Pens.Black, rc);
 
             System.GC.Collect();
 		}
@@ -602,6 +605,18 @@ namespace Safe
 				{
 					components.Dispose();
 				}
+				_fontName.Dispose();
+				_fontDetails.Dispose();
+				_brushClosedText.Dispose();
+				_brushSelText.Dispose();
+				_brushSelBack.Dispose();
+				_penSep.Dispose();
+				_brushText.Dispose();
+				_brushOverdue.Dispose();
+				if (_penLine != null)
+					_penLine.Dispose();
+				if (_bmp != null)
+					_bmp.Dispose();
 			}
 			base.Dispose( disposing );
 		}

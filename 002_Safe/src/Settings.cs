@@ -81,11 +81,13 @@ namespace Safe
 			bool bNewFile = !File.Exists(strFile);
 			while (true)
 			{
-				MasterPwdFrm frmMasterPwd = new MasterPwdFrm(bNewFile);
-				if (frmMasterPwd.ShowDialog() != DialogResult.OK)
-					return false;
-				if (Open(strFile, frmMasterPwd.MasterPwd))
-					return true;
+				using (MasterPwdFrm frmMasterPwd = new MasterPwdFrm(bNewFile))
+				{
+					if (frmMasterPwd.ShowDialog() != DialogResult.OK)
+						return false;
+					if (Open(strFile, frmMasterPwd.MasterPwd))
+						return true;
+				}
 				MessageBox.Show(Language.WrongPassword, Configuration.AssemblyName);
 			}
 		}

@@ -173,6 +173,15 @@ namespace Safe
             this.lblReminderDate.Visible = this.lblNextRemind.Visible = (this.record.ReminderDays != 0);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                bmpBackground.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         # endregion
 
         protected override void OnPaint(PaintEventArgs e)
@@ -185,6 +194,7 @@ namespace Safe
         {
             frmNewPwd f = new frmNewPwd(this.record, true);
             f.ShowDialog();
+            f.Dispose();
             UpdateControls();
         }
 

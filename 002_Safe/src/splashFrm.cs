@@ -29,6 +29,10 @@ namespace Safe
 				{
 					components.Dispose();
 				}
+				if (splashTimer != null)
+					splashTimer.Dispose();
+				if (bmpBackground != null)
+					bmpBackground.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -96,6 +100,9 @@ namespace Safe
 
             // temp variable for readability
             Rectangle screenBounds = Screen.PrimaryScreen.Bounds;
+
+            if (bmpBackground != null)
+                bmpBackground.Dispose();
 
             if (screenBounds.Height > Screen.PrimaryScreen.Bounds.Width)
             {

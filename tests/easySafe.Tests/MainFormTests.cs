@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Windows.Forms;
 using Safe;
 using Xunit;
@@ -15,6 +16,20 @@ namespace easySafe.Tests
             MainForm main = new MainForm(settings);
             main.Show();
             return main;
+        }
+
+        [Fact]
+        public void ButtonPaintsBeforeItHasAnImage()
+        {
+            Ui.Run(() =>
+            {
+                Form f = new Form();
+                ImageButton button = new ImageButton();
+                button.Size = new Size(45, 45);
+                f.Controls.Add(button);
+                f.Show();
+                Ui.Painted(button);
+            });
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Windows.Forms;
 using Safe;
 using Xunit;
 
@@ -19,7 +20,10 @@ namespace easySafe.Tests
                 {
                     f.Controls["tbName"].Text = "Bank";
                     f.Controls["tbLogin"].Text = "alice";
-                    f.Controls["tbPassword"].Text = f.Controls["tbConfirmPwd"].Text = "alice-secret";
+                    f.Controls["tbPassword"].Text = "alice-secret";
+                    Ui.KeyUp(f.Controls["tbPassword"], Keys.Return);
+                    Assert.True(f.Visible); // Return adds nothing while the passwords differ
+                    f.Controls["tbConfirmPwd"].Text = "alice-secret";
                     Ui.Click(f, "imgBtnOk");
                 });
                 Ui.Click(main, "imgBtnNew");

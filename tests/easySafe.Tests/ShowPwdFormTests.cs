@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using Safe;
 using Xunit;
 using Record = Safe.Record;
@@ -36,6 +37,30 @@ namespace easySafe.Tests
 
             OpenPwdFile();
             Assert.Equal("new-pwd", RecordList.Get("Bank", "alice").Password);
+        }
+
+        [Fact]
+        public void EditThatRenamesKeepsTheReminderSetWithIt()
+        {
+            Settings settings = OpenPwdFile();
+            Record rec = NewRecord(settings, "Bank", "alice", "pwd");
+            settings.AddRecord(rec);
+            Ui.Run(() =>
+            {
+                ShowPwdForm show = new ShowPwdForm(rec);
+                show.Show();
+                Ui.OnShown<frmNewPwd>(f =>
+                {
+                    f.Controls["tbName"].Text = "Bank2";
+                    ((CheckBox)f.Controls["cbRemind"]).Checked = true;
+                    ((NumericUpDown)f.Controls["numDays"]).Value = 10;
+                    Ui.Click(f, "imgBtnOk");
+                });
+                Ui.Click(show, "imgBtnEdit");
+            });
+
+            Assert.Equal("Bank2", rec.Name);
+            Assert.Equal(10, rec.ReminderDays);
         }
     }
 }

@@ -133,6 +133,13 @@ namespace easySafe.Tests
                 .Invoke(parent.Controls[strName], new object[] { EventArgs.Empty });
         }
 
+        /// <summary>Releases a key on a control, through its KeyUp event</summary>
+        public static void KeyUp(Control control, Keys key)
+        {
+            typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(control, new object[] { new KeyEventArgs(key) });
+        }
+
         /// <summary>What the control's OnPaint draws</summary>
         public static Bitmap Painted(Control control)
         {
