@@ -9,15 +9,15 @@ namespace easySafe
     {
         public static void Main(string[] args)
         {
-            bool workAroundBreak = false;
+            bool bInitializingOk = false;
             Safe.Settings objSettings = new Safe.Settings();
             try
             {
-                string myPath = string.Format("{0}\\{1}\\{2}", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Language", objSettings.LanguageFileName);
+                string strLanguageFile = string.Format("{0}\\{1}\\{2}", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Language", objSettings.LanguageFileName);
                 string dir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-                string path = dir + "\\Config\\Config.xml";
-                Safe.Configuration.GetApplicationConfiguration(path);
-                Safe.Language.LoadLanguageSettings(myPath);
+                string strConfigurationFile = dir + "\\Config\\Config.xml";
+                Safe.Configuration.GetApplicationConfiguration(strConfigurationFile);
+                Safe.Language.LoadLanguageSettings(strLanguageFile);
                 Safe.Activate.firstUse();
                 if (objSettings.Initialize(args))
                 {
@@ -25,7 +25,7 @@ namespace easySafe
                     // called System.Windows.Forms.Application.Run()
                     // and pass an object of type: System.Windows.Forms.Form
                     // This will start the main application.
-                    workAroundBreak = true;
+                    bInitializingOk = true;
 
                 }
 
@@ -36,7 +36,7 @@ namespace easySafe
                 return;
             }
 
-            if (workAroundBreak == true)
+            if (bInitializingOk == true)
             {
                 Safe.Settings.showSIPButton(false);
                 System.Windows.Forms.Application.Run(new Safe.MainForm(objSettings));
