@@ -183,9 +183,7 @@ namespace Safe
 
                 int iY = plcPass.Location.Y + plcPass.Height + 5;
 
-                // temp var for readability
-                int screenWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
-                plcPass.Location = new Point((screenWidth - plcPass.Size.Width) / 2, plcPass.Location.Y);
+                plcPass.Location = new Point((System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width - plcPass.Size.Width) / 2, plcPass.Location.Y);
 
                 imgBtnNew.Location = new Point(plcPass.Location.X - 7, iY);
                 imgBtnDelete.Location = new Point(imgBtnNew.Location.X + imgBtnDelete.Size.Width + 2, iY);

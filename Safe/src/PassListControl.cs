@@ -523,7 +523,6 @@ namespace Safe
 		protected virtual void DrawItems(Graphics g)
 		{
 			int y;			
-			SolidBrush brushText;
 
 		
 			g.Clear(BackColor);
@@ -543,10 +542,9 @@ namespace Safe
 					if (bSel) 
 						g.FillRectangle(_brushSelBack, 0, y, rc.Width, _itemHeight);
 
-					brushText = _brushText;
 					Record r = _list[index] as Record;
-					g.DrawString(r.Name, _fontName, bSel ? _brushSelText : brushText, COL_NAME, y + 3);
-					g.DrawString(r.Login, _fontDetails, bSel ? _brushSelText : brushText, COL_NAME, y + _textHeight + 3);
+					g.DrawString(r.Name, _fontName, bSel ? _brushSelText : _brushText, COL_NAME, y + 3);
+					g.DrawString(r.Login, _fontDetails, bSel ? _brushSelText : _brushText, COL_NAME, y + _textHeight + 3);
                     if(0 != r.ReminderDays)
                     {
                         if (r.NextRemind <= DateTime.Now)
@@ -559,7 +557,7 @@ namespace Safe
                         else
                         {
                             g.DrawString(r.NextRemind.ToShortDateString(),
-                                    _fontDetails, bSel ? _brushSelText : brushText,
+                                    _fontDetails, bSel ? _brushSelText : _brushText,
                                     COL_NAME, y + (_textHeight * 2) + 2
                                  );
                         }

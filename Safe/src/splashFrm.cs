@@ -98,20 +98,16 @@ namespace Safe
 
             string tStr = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Images") + Path.DirectorySeparatorChar;
 
-            // temp variable for readability
-            Rectangle screenBounds = Screen.PrimaryScreen.Bounds;
-
             if (bmpBackground != null)
                 bmpBackground.Dispose();
 
-            if (screenBounds.Height > Screen.PrimaryScreen.Bounds.Width)
+            if (Screen.PrimaryScreen.Bounds.Height > Screen.PrimaryScreen.Bounds.Width)
             {
                 bmpBackground = new Bitmap(tStr + "240px_320px_splashscreen.jpg");
             }
             else
             {
-                Rectangle rect = Screen.PrimaryScreen.Bounds;
-                if (rect.Height < Screen.PrimaryScreen.Bounds.Width)
+                if (Screen.PrimaryScreen.Bounds.Height < Screen.PrimaryScreen.Bounds.Width)
                 {
                     bmpBackground = new Bitmap(tStr + "320px_240px_splashscreen.jpg");
                 }
