@@ -143,11 +143,11 @@ namespace Safe
         {
             Assembly assembly = Assembly.Load(Configuration.AssemblyName);
 
-            if (Settings.iScreenOrientation == 1)
+            if (Settings.iScreenOrientation == (int)ScreenOrientationEnum.PORTRAIT)
             {
                 bmpBackground = new Bitmap(assembly.GetManifestResourceStream(Configuration.AssemblyImages + "240_320px_full.jpg"));
             }
-            else if (Settings.iScreenOrientation == 2)
+            else if (Settings.iScreenOrientation == (int)ScreenOrientationEnum.LANDSCAPE)
             {
                 bmpBackground = new Bitmap(assembly.GetManifestResourceStream(Configuration.AssemblyImages + "320_240px_full.jpg"));
             }
@@ -177,7 +177,7 @@ namespace Safe
             this.imgBtnUp.Image = new Bitmap(assembly.GetManifestResourceStream(Configuration.AssemblyImages + "up.jpg"));
             this.imgBtnClose.Image = new Bitmap(assembly.GetManifestResourceStream(Configuration.AssemblyImages + "close.jpg"));
 
-            if (Settings.iScreenOrientation != 1)
+            if (Settings.iScreenOrientation != (int)ScreenOrientationEnum.PORTRAIT)
             {
                 plcPass.Height = 177;
 
