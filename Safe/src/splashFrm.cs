@@ -96,24 +96,24 @@ namespace Safe
 		protected override void OnPaint(PaintEventArgs e)
 		{
 
-            string tStr = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Images") + Path.DirectorySeparatorChar;
+            string strImagesDir = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Images") + Path.DirectorySeparatorChar;
 
             if (bmpBackground != null)
                 bmpBackground.Dispose();
 
             if (Screen.PrimaryScreen.Bounds.Height > Screen.PrimaryScreen.Bounds.Width)
             {
-                bmpBackground = new Bitmap(tStr + "240px_320px_splashscreen.jpg");
+                bmpBackground = new Bitmap(strImagesDir + "240px_320px_splashscreen.jpg");
             }
             else
             {
                 if (Screen.PrimaryScreen.Bounds.Height < Screen.PrimaryScreen.Bounds.Width)
                 {
-                    bmpBackground = new Bitmap(tStr + "320px_240px_splashscreen.jpg");
+                    bmpBackground = new Bitmap(strImagesDir + "320px_240px_splashscreen.jpg");
                 }
                 else
                 {
-                    bmpBackground = new Bitmap(tStr + "240px_240px_splashscreen.jpg");
+                    bmpBackground = new Bitmap(strImagesDir + "240px_240px_splashscreen.jpg");
                 }
             }
             e.Graphics.DrawImage(bmpBackground, this.ClientRectangle, new Rectangle(0, 0, bmpBackground.Width, bmpBackground.Height), GraphicsUnit.Pixel);
